@@ -1,0 +1,17 @@
+using System.Net.Http;
+
+namespace EPiServer.Social.Comments.Rest.Contracts
+{
+    /// <summary>
+    /// Creates the HTTP request for each repository operation; the repository disposes every
+    /// message it gets from here once the call ends.
+    /// </summary>
+    public interface ICommentRequestFactory
+    {
+        HttpRequestMessage Add(AddRequest addRequest);
+        HttpRequestMessage GetByCriteria(GetByCriteriaRequest getByCriteriaRequest);
+        HttpRequestMessage GetById(GetByIdRequest getByIdRequest);
+        HttpRequestMessage Remove(string id);
+        HttpRequestMessage Update(string commentId, UpdateRequest updateRequest);
+    }
+}

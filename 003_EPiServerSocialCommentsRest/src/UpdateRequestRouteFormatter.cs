@@ -1,0 +1,36 @@
+/*
+ * Builds the route for updating one comment from "api/comments/" plus the id, e.g. id "42" gives
+ * "api/comments/42".
+ */
+using System;
+using EPiServer.Social.Common.Rest;
+
+namespace EPiServer.Social.Comments.Rest
+{
+    internal class UpdateRequestRouteFormatter : RouteFormatter
+    {
+        private string id;
+
+        public UpdateRequestRouteFormatter(string id)
+        {
+            // The id is checked once, here, so Build never produces a route without an id; a null,
+            // empty or whitespace id throws ArgumentNullException.
+            this.id = this.ValidateId(id);
+        }
+
+        public override string Build()
+        {
+            return "api/comments/" + this.id;
+        }
+
+        private string ValidateId(string id)
+        {
+            if (string.IsNullOrWhiteSpace(id))
+            {
+                throw new ArgumentNullException("UpdateRequestRouteFormat requires an id");
+            }
+
+            return id;
+        }
+    }
+}
