@@ -14,6 +14,10 @@ using EPiServer.Social.Common.Rest.Contracts;
 
 namespace EPiServer.Social.Comments.Rest
 {
+    /// <summary>
+    /// Converts between comment domain objects and the request and response contracts used by the
+    /// commenting service.
+    /// </summary>
     public class CommentAdapter
     {
         /// <summary>
@@ -27,6 +31,9 @@ namespace EPiServer.Social.Comments.Rest
             this.extensionResponseAdapter = new ExtensionResponseAdapter();
         }
 
+        /// <summary>
+        /// Builds the body for adding a comment. The id, creation time and ancestry are not sent.
+        /// </summary>
         public AddRequest Adapt(Comment comment)
         {
             // Parent and Author must be non-null because their members are read directly; a null,
@@ -40,6 +47,10 @@ namespace EPiServer.Social.Comments.Rest
             };
         }
 
+        /// <summary>
+        /// Only visibility and body are sent on update. The target comment is identified by the
+        /// route, not this body.
+        /// </summary>
         public UpdateRequest AdaptToUpdateRequest(Comment comment)
         {
             // Only visibility and body are sent; parent, author and id are not part of this
@@ -72,6 +83,10 @@ namespace EPiServer.Social.Comments.Rest
             };
         }
 
+        /// <summary>
+        /// Rebuilds a comment from a service reply. This is the reverse of the request mapping, so
+        /// a blank author id becomes Reference.Empty.
+        /// </summary>
         public Comment Adapt(CommentResponse commentResponse)
         {
             var id = CommentId.Create(commentResponse.Id);

@@ -14,6 +14,9 @@ using System.Net.Http.Headers;
 
 namespace EPiServer.Social.Comments.Rest
 {
+    /// <summary>
+    /// Builds the HTTP requests for each comment operation. Routes come from the route formatters.
+    /// </summary>
     public class CommentRequestFactory : ICommentRequestFactory
     {
         /// <summary>

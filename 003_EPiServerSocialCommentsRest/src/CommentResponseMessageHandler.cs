@@ -20,6 +20,9 @@ using EPiServer.Social.Common.Rest.Contracts;
 
 namespace EPiServer.Social.Comments.Rest
 {
+    /// <summary>
+    /// Reads service replies for comment operations and turns them into comment objects or errors.
+    /// </summary>
     public class CommentResponseMessageHandler : ResponseMessageHandler
     {
         /// <summary>

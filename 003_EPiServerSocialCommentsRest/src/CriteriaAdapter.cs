@@ -15,6 +15,9 @@ using EPiServer.Social.Common.Rest.Contracts;
 
 namespace EPiServer.Social.Comments.Rest
 {
+    /// <summary>
+    /// Turns query criteria into the service's search request.
+    /// </summary>
     public class CriteriaAdapter
     {
         /// <summary>
@@ -56,7 +59,7 @@ namespace EPiServer.Social.Comments.Rest
 
         public GetByCriteriaRequest Adapt<TExtension>(CompositeCriteria<CommentFilter, TExtension> criteria)
         {
-            GetByCriteriaRequest c = Adapt(criteria);
+            GetByCriteriaRequest c = Adapt((Criteria<CommentFilter>)criteria);
 
             // A missing extension filter stays null instead of being passed to the filter adapter.
             c.ExtensionFilter = (criteria.ExtensionFilter == null ? null : this.filterAdapter.Adapt(criteria.ExtensionFilter));

@@ -7,6 +7,10 @@ using EPiServer.Social.Common.Rest;
 
 namespace EPiServer.Social.Comments.Rest
 {
+    /// <summary>
+    /// Builds the comments route, with an optional id segment and filter query parameters; each
+    /// With method returns this so calls can be chained.
+    /// </summary>
     public class GetRequestRouteFormatter : CriteriaRouteFormatter
     {
         private string id;

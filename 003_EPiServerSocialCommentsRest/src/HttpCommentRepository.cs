@@ -23,7 +23,7 @@ namespace EPiServer.Social.Comments.Rest
     /// All collaborators are fields set once in the constructor and shared by every call on this
     /// instance.
     /// </summary>
-    public class HttpCommentRepository : ICommentRepository
+    public partial class HttpCommentRepository : ICommentRepository
     {
         private CommentAdapter commentAdapter;
         private ICommentRequestFactory requestFactory;

@@ -3,6 +3,7 @@ namespace EPiServer.Social.Comments.Rest
     /// <summary>
     /// Represents route formats for Comment service routes.
     /// Use constants during Client/Service Proxy development.
+    /// Paths are relative, so they resolve against the client's base address.
     /// </summary>
     public static class RouteFormat
     {

@@ -7,6 +7,10 @@ using EPiServer.Social.Common.Rest;
 
 namespace EPiServer.Social.Comments.Rest
 {
+    /// <summary>
+    /// Route for updating one comment; the id is checked at construction so a formatter never
+    /// exists without one.
+    /// </summary>
     internal class UpdateRequestRouteFormatter : RouteFormatter
     {
         private string id;
@@ -27,6 +31,8 @@ namespace EPiServer.Social.Comments.Rest
         {
             if (string.IsNullOrWhiteSpace(id))
             {
+                // Null, empty and whitespace ids are all rejected, and the text given is used as
+                // the parameter name of the exception.
                 throw new ArgumentNullException("UpdateRequestRouteFormat requires an id");
             }
 

@@ -7,6 +7,9 @@ using EPiServer.Social.Comments.Core;
 
 namespace EPiServer.Social.Comments.Rest
 {
+    /// <summary>
+    /// Maps visibility to the lowercase tokens used in the query string.
+    /// </summary>
     public class VisibilityAdapter
     {
         public string Adapt(Visibility visibility)

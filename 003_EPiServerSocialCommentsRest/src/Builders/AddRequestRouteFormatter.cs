@@ -5,6 +5,9 @@ using EPiServer.Social.Common.Rest;
 
 namespace EPiServer.Social.Comments.Rest.Builders
 {
+    /// <summary>
+    /// Adds post to the comments collection route, with no id or query string.
+    /// </summary>
     public class AddRequestRouteFormatter : RouteFormatter
     {
         public override string Build()

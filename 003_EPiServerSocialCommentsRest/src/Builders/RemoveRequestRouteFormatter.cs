@@ -7,6 +7,9 @@ using System;
 
 namespace EPiServer.Social.Comments.Rest.Builders
 {
+    /// <summary>
+    /// Route for removing one comment, for example id "42" gives "api/comments/42".
+    /// </summary>
     class RemoveRequestRouteFormatter : RouteFormatter
     {
         string id;
@@ -23,6 +26,8 @@ namespace EPiServer.Social.Comments.Rest.Builders
 
         private string ValidateId(string id)
         {
+            // Null, empty and whitespace ids are all rejected at construction, so Build always has
+            // an id to append.
             if (string.IsNullOrWhiteSpace(id))
             {
                 throw new ArgumentNullException("RemoveRequestRouteFormat requires an id");

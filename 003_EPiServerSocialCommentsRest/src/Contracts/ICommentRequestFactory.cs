@@ -6,6 +6,10 @@ using System.Net.Http;
 
 namespace EPiServer.Social.Comments.Rest.Contracts
 {
+    /// <summary>
+    /// Creates the HTTP request for each repository operation; the repository disposes every
+    /// message it gets from here once the call ends.
+    /// </summary>
     public interface ICommentRequestFactory
     {
         HttpRequestMessage Add(AddRequest addRequest);
