@@ -65,14 +65,12 @@ namespace EPiServer.Social.Common.Rest.Configuration
     public class SocialAuthenticationConfigurationElement : ConfigurationElement
     {
         [ConfigurationProperty("applicationId", IsRequired = true)]
-        [StringValidator(MinLength = 1)]
         public string ApplicationId
         {
             get { return (string)this["applicationId"]; }
         }
 
         [ConfigurationProperty("secret", IsRequired = true)]
-        [StringValidator(MinLength = 1)]
         public string Secret
         {
             get { return (string)this["secret"]; }
@@ -84,7 +82,7 @@ namespace EPiServer.Social.Common.Rest.Configuration
         /// <summary>
         /// In seconds.
         /// </summary>
-        [ConfigurationProperty("timeout", IsRequired = true)]
+        [ConfigurationProperty("timeout", IsRequired = true, DefaultValue = 1)]
         [IntegerValidator(MinValue = 1)]
         public int Timeout
         {
