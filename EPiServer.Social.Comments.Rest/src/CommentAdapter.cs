@@ -106,7 +106,7 @@ namespace EPiServer.Social.Comments.Rest
 
         public Composite<Comment, TExtension> AdaptToComposite<TExtension>(CommentResponse response) where TExtension : class
         {
-            var commentComposite = Adapt(response) ;
+            var comment = Adapt(response);
 
             // TExtension is constrained to class, so the extension stays null when the response
             // has none.
@@ -117,7 +117,7 @@ namespace EPiServer.Social.Comments.Rest
                 extension = this.extensionResponseAdapter.AdaptFromExtensionResponse<TExtension>(response.Extension);
             }
 
-            return new Composite<Comment, TExtension>(commentComposite, extension);
+            return new Composite<Comment, TExtension>(comment, extension);
         }
 
         public ResultPage<Composite<Comment, TExtension>> Adapt<TExtension>(PagedResponse<CommentResponse> pageOfCommentResponses, PageInfo criteriaPageInfo) where TExtension : class
@@ -125,12 +125,11 @@ namespace EPiServer.Social.Comments.Rest
             var comments = pageOfCommentResponses.Results.Select(this.AdaptToComposite<TExtension>);
 
             var totalCount = pageOfCommentResponses.TotalCount;
-            // Page info comes from the caller's criteria, not from the reply; only TotalCount and
-            // HasMore are read from the response.
-            var pageInfo = criteriaPageInfo;
             var hasMore = pageOfCommentResponses.HasMore;
 
-            return new ResultPage<Composite<Comment, TExtension>>(comments, totalCount, pageInfo, hasMore);
+            // Page info comes from the caller's criteria, not from the reply; only TotalCount and
+            // HasMore are read from the response.
+            return new ResultPage<Composite<Comment, TExtension>>(comments, totalCount, criteriaPageInfo, hasMore);
         }
 
         public ResultPage<Comment> Adapt(PagedResponse<CommentResponse> pageOfCommentResponses, PageInfo criteriaPageInfo)
@@ -138,10 +137,9 @@ namespace EPiServer.Social.Comments.Rest
             var comments = pageOfCommentResponses.Results.Select(this.Adapt);
 
             var totalCount = pageOfCommentResponses.TotalCount;
-            var pageInfo = criteriaPageInfo;
             var hasMore = pageOfCommentResponses.HasMore;
 
-            return new ResultPage<Comment>(comments, totalCount, pageInfo, hasMore);
+            return new ResultPage<Comment>(comments, totalCount, criteriaPageInfo, hasMore);
         }
         private bool HasExtension(CommentResponse response)
         {

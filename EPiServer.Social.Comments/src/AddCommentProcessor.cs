@@ -26,9 +26,8 @@ namespace EPiServer.Social.Comments
         /// </summary>
         public override Comment Process(Comment comment)
         {
-            var comments = comment;
-            comments = commentRepository.Add(comment);
-            return Successor.Process(comments);
+            var addedComment = commentRepository.Add(comment);
+            return Successor.Process(addedComment);
         }
 
         /// <summary>
@@ -37,8 +36,8 @@ namespace EPiServer.Social.Comments
         public override Composite<Comment, TExtension> Process<TExtension>(Composite<Comment, TExtension> composite)
         {
             // The extension is stored with the comment data in the same repository call.
-            var comments = commentRepository.Add(composite.Data, composite.Extension);
-            return Successor.Process<TExtension>(comments);
+            var addedComposite = commentRepository.Add(composite.Data, composite.Extension);
+            return Successor.Process<TExtension>(addedComposite);
         }
     }
 }
