@@ -23,11 +23,11 @@ namespace EPiServer.Social.Comments.Rest
         /// Converts a criteria request's extension filter into the string placed on the route. One
         /// instance is reused for every call.
         /// </summary>
-        FilterExpressionAdapter Adapter;
+        FilterExpressionAdapter filterAdapter;
 
         public CommentRequestFactory()
         {
-            Adapter = new FilterExpressionAdapter();
+            filterAdapter = new FilterExpressionAdapter();
         }
 
         public HttpRequestMessage Add(AddRequest addRequest)
@@ -47,7 +47,7 @@ namespace EPiServer.Social.Comments.Rest
         {            
             // A missing extension filter becomes an empty string rather than null, so the builder
             // always receives a string.
-            string extensionFilter = getRequest.ExtensionFilter != null ? Adapter.Adapt(getRequest.ExtensionFilter) : string.Empty;
+            string extensionFilter = getRequest.ExtensionFilter != null ? filterAdapter.Adapt(getRequest.ExtensionFilter) : string.Empty;
 
             // Size and Offset are converted with ToString. For example, a request with Size 10 and
             // Offset 20 passes "10" and "20" to the route builder.

@@ -59,15 +59,15 @@ namespace EPiServer.Social.Comments.Rest
 
         public GetByCriteriaRequest Adapt<TExtension>(CompositeCriteria<CommentFilter, TExtension> criteria)
         {
-            GetByCriteriaRequest c = Adapt((Criteria<CommentFilter>)criteria);
+            GetByCriteriaRequest request = Adapt((Criteria<CommentFilter>)criteria);
 
             // A missing extension filter stays null instead of being passed to the filter adapter.
-            c.ExtensionFilter = (criteria.ExtensionFilter == null ? null : this.filterAdapter.Adapt(criteria.ExtensionFilter));
-            c.IncludeSubclasses = criteria.IncludeSubclasses;
+            request.ExtensionFilter = (criteria.ExtensionFilter == null ? null : this.filterAdapter.Adapt(criteria.ExtensionFilter));
+            request.IncludeSubclasses = criteria.IncludeSubclasses;
             // The extension type is sent by its full name, as in the generic get-by-id request.
-            c.ExtensionType = typeof(TExtension).FullName;
+            request.ExtensionType = typeof(TExtension).FullName;
 
-            return c;
+            return request;
         }
     }
 }

@@ -53,11 +53,11 @@ namespace EPiServer.Social.Comments
                 var hmac = new HmacAuthenticationHeaderValueFactory(new HmacAlgorithm(appId, secret));
 
                 var handler = new AuthenticatingMessageHandler(hmac);
-                IHttpClientFactory messageInvokerFactory = new CachingHttpClientFactory(endpoint.Value, timeout, handler);
+                IHttpClientFactory httpClientFactory = new CachingHttpClientFactory(endpoint.Value, timeout, handler);
 
                 ICommentRequestFactory requestFactory = new CommentRequestFactory();
 
-                repository = new HttpCommentRepository(messageInvokerFactory, requestFactory);
+                repository = new HttpCommentRepository(httpClientFactory, requestFactory);
             }
             catch (ConfigurationErrorsException ex)
             {
