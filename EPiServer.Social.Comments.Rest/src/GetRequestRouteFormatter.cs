@@ -61,7 +61,7 @@ namespace EPiServer.Social.Comments.Rest
 
         public override string Build()
         {
-            string uri = "api/comments";
+            string uri = RouteFormat.Comments;
 
             // Whitespace-only ids are dropped, e.g. ForComment("7") gives "api/comments/7" while
             // ForComment(" ") gives "api/comments".

@@ -24,7 +24,7 @@ namespace EPiServer.Social.Comments.Rest
 
         public override string Build()
         {
-            return "api/comments/" + this.id;
+            return RouteFormat.Comments + "/" + this.id;
         }
 
         private string ValidateId(string id)
