@@ -7,7 +7,7 @@ using Xunit;
 namespace EPiServer.Social.Comments.Tests
 {
     /// <summary>
-    /// The jobs, through the service that DefaultCommentServiceFactory builds from the config file.
+    /// Each operation, through the service that DefaultCommentServiceFactory builds from the config file.
     /// </summary>
     [Collection("service")]
     public class CommentServiceTests
